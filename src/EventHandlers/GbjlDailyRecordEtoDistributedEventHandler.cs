@@ -29,11 +29,10 @@ namespace Zalvotia.Ics.Gbjl.SignalR.EventHandlers
         /// </summary>
         public async Task HandleEventAsync(GbjlDailyRecordEto eventData)
         {
-            var data = eventData;
             // Same tenant-to-group rule as the hub: a null tenant maps to the empty-string group,
             // so host records reach host connections.
-            var tenantId = data.TenantId.HasValue ? data.TenantId.ToString() : "";
-            await _hubContext.Clients.Group(tenantId).SendAsync("ReceiveGbjlDailyRecord", data);
+            var tenantId = eventData.TenantId.HasValue ? eventData.TenantId.ToString() : "";
+            await _hubContext.Clients.Group(tenantId).SendAsync("ReceiveGbjlDailyRecord", eventData);
         }
         #endregion Public Methods
     }

@@ -31,14 +31,13 @@ namespace Zalvotia.Ics.Gbjl.SignalR.EventHandlers
         /// </summary>
         public async Task HandleEventAsync(GbjlPositionRecordEto eventData)
         {
-            var data = eventData;
             // A record passes if its time is less than 5 seconds before local now, latitude is
             // above 0 and longitude above 100; RecordTime is compared against local time, so it
             // must be local too.
-            if (data.RecordTime.AddSeconds(5) > DateTime.Now && data.Latitude > 0 && data.Longitude > 100)
+            if (eventData.RecordTime.AddSeconds(5) > DateTime.Now && eventData.Latitude > 0 && eventData.Longitude > 100)
             {
-                var tenantId = data.TenantId.HasValue ? data.TenantId.ToString() : "";
-                await _hubContext.Clients.Group(tenantId).SendAsync("ReceiveGbjlPositionRecord", data);
+                var tenantId = eventData.TenantId.HasValue ? eventData.TenantId.ToString() : "";
+                await _hubContext.Clients.Group(tenantId).SendAsync("ReceiveGbjlPositionRecord", eventData);
             }
         }
         #endregion Public Methods
